@@ -1,0 +1,84 @@
+// Stand-in for the game engine: MonoBehaviour, coroutines, Invoke and yield instructions.
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken;
+        internal bool started;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            var c = new Coroutine(this, routine);
+            Engine.coroutines.Add(c);
+            Engine.Step(c);
+            return c;
+        }
+
+        public Coroutine StartCoroutine(string methodName) { return StartNamed(methodName, false, null); }
+        public Coroutine StartCoroutine(string methodName, object value) { return StartNamed(methodName, true, value); }
+
+        Coroutine StartNamed(string methodName, bool hasValue, object value)
+        {
+            MethodInfo m = Engine.FindMessage(GetType(), methodName, hasValue, value);
+            if (m == null)
+            {
+                Debug.Log("Coroutine " + methodName + " not found on " + GetType().Name);
+                return null;
+            }
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            return StartCoroutine(routine);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Engine.time + time });
+        }
+
+        internal override void CopyFrom(Component src, Func<object, object> remap)
+        {
+            base.CopyFrom(src, remap);
+            for (Type t = GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    f.SetValue(this, remap(f.GetValue(src)));
+                }
+            }
+        }
+    }
+
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator routine;
+        internal bool done;
+        internal int readyFrame;
+        internal float readyTime;
+        internal bool waitFixed;
+        internal Coroutine waitFor;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            this.owner = owner;
+            this.routine = routine;
+        }
+    }
+}
