@@ -109,6 +109,7 @@ public class PiggyLight : MonoBehaviour {
 	}
 	
 	void Update(){
+		SlingProcedure();
 	}
 
 	public void SetMementoColor(MementoConstants.MEMENTO_COLORS m_color){
