@@ -1,0 +1,64 @@
+// Drives the example's scenes as a player would; each test has its own PlayerPrefs file.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play : IDisposable
+{
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+    protected Play() { Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs); }
+
+    public void Dispose() { File.Delete(prefs); }
+
+    protected static PlayerManager Player { get { return PlayerManager.mPlayerManager; } }
+
+    protected static void Start(string scene) { Host.Start(scene); }
+
+    protected static void Do(params string[] commands)
+    {
+        foreach (string c in commands) Host.Run(c);
+    }
+
+    protected static List<string> Sounds() { return Runtime.TakeSounds(); }
+
+    protected static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+
+    protected static string Text(string parent, string child = null)
+    {
+        Transform t = GameObject.Find(parent).transform;
+        if (child != null) t = t.Find(child);
+        return t.GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    protected static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
+
+    // A straight pull of the given length away from the target, then a release.
+    protected static void Shoot(Vector3 from, Vector3 target, float pull)
+    {
+        Vector3 d = (target - from).normalized * pull;
+        Do(Cmd("down", from), Cmd("drag", from - d), Cmd("up", from - d));
+    }
+
+    protected static string Cmd(string verb, Vector3 p)
+    {
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", verb, p.x, p.z);
+    }
+
+    // A stage started directly, with the level and stage the stage select would have set, after the
+    // first click (and the tutorial page on stage 0).
+    protected static void Begin(int level, int stage)
+    {
+        Start("Stage" + level + "_" + stage);
+        Player.SetCurrentLevel(level);
+        Player.SetCurrentStageNo(stage);
+        Do("click 0 15", "wait 0.5");
+        if (stage == 0) Do("click 0 15", "wait 0.2");
+        Sounds();
+    }
+}
