@@ -433,10 +433,14 @@ public static class Scenes
 
     static void Bars()
     {
-        GameObject bound = Bar("BoundBar", BoundBarPoint, 1);
-        Collider<BoxCollider>(bound, false).size = new Vector3(3, 1, 0.6f);
-        bound.AddComponent<BarRotate>();
-        Inactive(Make("RotateCircle", bound));
+        // A second bound bar stands off every straight shot, top right.
+        foreach (Vector3 at in new[] { BoundBarPoint, new Vector3(8, 0, 14) })
+        {
+            GameObject bound = Bar("BoundBar", at, 1);
+            Collider<BoxCollider>(bound, false).size = new Vector3(3, 1, 0.6f);
+            bound.AddComponent<BarRotate>();
+            Inactive(Make("RotateCircle", bound));
+        }
 
         GameObject arrow = Bar("ArrowBar", ArrowBarPoint, 1);
         Collider<BoxCollider>(arrow, true).size = new Vector3(2, 1, 1);

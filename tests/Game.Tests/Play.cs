@@ -36,6 +36,12 @@ public abstract class Play : IDisposable
         return t.GetComponent<UnityEngine.UI.Text>().text;
     }
 
+    // A text of the stage menu: Left, Center or Right.
+    protected static string Menu(string part)
+    {
+        return GameObject.Find("UICanvas").transform.Find("StageMenu").Find(part + "Text").GetComponent<UnityEngine.UI.Text>().text;
+    }
+
     protected static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
 
     // A straight pull of the given length away from the target, then a release.
@@ -51,14 +57,14 @@ public abstract class Play : IDisposable
     }
 
     // A stage started directly, with the level and stage the stage select would have set, after the
-    // first click (and the tutorial page on stage 0).
+    // first click and any tutorial pages.
     protected static void Begin(int level, int stage)
     {
         Start("Stage" + level + "_" + stage);
         Player.SetCurrentLevel(level);
         Player.SetCurrentStageNo(stage);
         Do("click 0 15", "wait 0.5");
-        if (stage == 0) Do("click 0 15", "wait 0.2");
+        while (GameObject.Find("UICanvas").transform.Find("TutorialImages").gameObject.activeSelf) Do("click 0 15", "wait 0.2");
         Sounds();
     }
 }
