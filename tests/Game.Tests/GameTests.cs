@@ -25,7 +25,7 @@ public class GameTests : Play
         Assert.Equal(red, Get<Image>("MissionIndicator").color);
         Assert.Equal(red, GameObject.Find("UICanvas").transform.Find("ClearConditionCircle").GetComponent<RawImage>().color);
 
-        Shoot(Scenes.PiggyStart, new Vector3(0, 0, -19), 2);
+        Shoot(Scenes.PiggyStart, Scenes.AbsorberPoint, 2);
         Do("wait 2");
         Assert.Equal("4", Text("RemainIndicator", "Text"));
         Assert.Equal("0.00%", Text("SuccessRate"));

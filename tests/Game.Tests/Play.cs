@@ -25,6 +25,14 @@ public abstract class Play : IDisposable
         foreach (string c in commands) Host.Run(c);
     }
 
+    // Saves the player as it is, with the last full-lives time that many seconds ago.
+    protected static void SaveWithLastFull(int secondsAgo)
+    {
+        Player.SaveData();
+        PlayerPrefs.SetString("LAST_FULLTIME", DateTime.Now.AddSeconds(-secondsAgo).ToString());
+        PlayerPrefs.Save();
+    }
+
     protected static List<string> Sounds() { return Runtime.TakeSounds(); }
 
     protected static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }

@@ -58,7 +58,7 @@ public class RulesTests : Play
     {
         Begin(3, 0);
         Assert.Equal("tutorial 3", Text("StageIndicator"));
-        Shoot(Scenes.PiggyStart, new Vector3(0, 0, -19), 2);
+        Shoot(Scenes.PiggyStart, Scenes.AbsorberPoint, 2);
         Do("wait 2");
         Assert.Equal("Absorbed", Menu("Center"));
         Assert.Equal(5, Player.GetPiggyRemains());
@@ -81,9 +81,7 @@ public class RulesTests : Play
     public void RegenerationStopsAtFullAndTheNextSpentLifeRestartsTheClock()
     {
         Start("Title");
-        Player.SaveData();
-        PlayerPrefs.SetString("LAST_FULLTIME", DateTime.Now.AddSeconds(-900).ToString());
-        PlayerPrefs.Save();
+        SaveWithLastFull(900);
         Start("Title");
         Do("frames 2");
         Assert.Equal(5, Player.GetPiggyRemains());
@@ -145,7 +143,7 @@ public class RulesTests : Play
         {
             Begin(1, 5);
             if (menu == "gameover") for (int i = 0; i < 4; i++) Player.DecreasePiggyRemains();
-            Shoot(Scenes.PiggyStart, menu == "clear" ? Scenes.ExitPoint : new Vector3(0, 0, -19), menu == "clear" ? 3 : 2);
+            Shoot(Scenes.PiggyStart, menu == "clear" ? Scenes.ExitPoint : Scenes.AbsorberPoint, menu == "clear" ? 3 : 2);
         }
         Do("wait 8", "slide " + slide, "frames 2");
         Assert.Equal(scene, Host.Scene);

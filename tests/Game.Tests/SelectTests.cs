@@ -198,9 +198,7 @@ public class SelectTests : Play
         Assert.Equal("LevelSelect", Host.Scene);
         Assert.Equal(0, Player.GetPiggyRemains());
 
-        Player.SaveData();
-        PlayerPrefs.SetString("LAST_FULLTIME", DateTime.Now.AddSeconds(-650).ToString());
-        PlayerPrefs.Save();
+        SaveWithLastFull(650);
         Start("StageSelect");
         Do("frames 2");
         Assert.Equal(2, Player.GetPiggyRemains());

@@ -117,7 +117,7 @@ public class StageTests : Play
         Assert.Equal(5, Rings);
         Assert.False(GameObject.Find("UICanvas").transform.Find("StageMenu").gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
-        Shoot(Scenes.PiggyStart, new Vector3(0, 0, -19), 2);
+        Shoot(Scenes.PiggyStart, Scenes.AbsorberPoint, 2);
         Do("wait 2", "slide 2", "frames 2");
         Assert.Equal("StageSelect", Host.Scene);
     }
@@ -128,7 +128,7 @@ public class StageTests : Play
         Begin(1, 5);
         for (int i = 0; i < 4; i++) Player.DecreasePiggyRemains();
         Player.AddCookie(12);
-        Shoot(Scenes.PiggyStart, new Vector3(0, 0, -19), 2);
+        Shoot(Scenes.PiggyStart, Scenes.AbsorberPoint, 2);
         Do("wait 2");
         Assert.Equal("Game over", Menu("Center"));
         Assert.Equal("10", Menu("Left"));
@@ -142,7 +142,7 @@ public class StageTests : Play
         Assert.Equal(Scenes.PiggyStart, Piggy.transform.position);
 
         for (int i = 0; i < 5; i++) Player.DecreasePiggyRemains();
-        Shoot(Scenes.PiggyStart, new Vector3(0, 0, -19), 2);
+        Shoot(Scenes.PiggyStart, Scenes.AbsorberPoint, 2);
         Do("wait 2", "slide 0", "frames 2");
         Assert.Equal("LevelSelect", Host.Scene);
     }
