@@ -53,8 +53,7 @@ public static class Host
                 Frames(1);
                 break;
             case "slide":
-                Slide(int.Parse(w[1], CultureInfo.InvariantCulture));
-                break;
+                return Slide(int.Parse(w[1], CultureInfo.InvariantCulture));
             case "wait":
                 Frames((int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) * 60f));
                 break;
@@ -90,13 +89,15 @@ public static class Host
     }
 
     // Moves the stage menu's slider to n and lets go.
-    static void Slide(int n)
+    static string Slide(int n)
     {
-        Transform menu = GameObject.Find("UICanvas").transform.Find("StageMenu");
-        if (!menu.gameObject.activeSelf) return;
+        GameObject canvas = GameObject.Find("UICanvas");
+        Transform menu = canvas == null ? null : canvas.transform.Find("StageMenu");
+        if (menu == null || !menu.gameObject.activeSelf) return "no stage menu shown\n";
         menu.GetComponent<Slider>().value = n;
         menu.GetComponent<StageMenu>().OnPointerUp(new PointerEventData());
         Frames(1);
+        return "";
     }
 
     static string Show()
