@@ -270,17 +270,14 @@ public static class Scenes
             wall.AddComponent<Renderer>();
             wall.AddComponent<WallCommon>();
         }
-        GameObject dropdown;
-        StageMenu menu = Ui(out dropdown);
+        Ui();
 
         if (!bonus) Bars();
 
-        GameObject pieceSprite;
         GameObject piece = Make("TailPiece");
         piece.tag = "Garbage";
         piece.AddComponent<TailPiece>();
-        pieceSprite = Make("Sprite", piece);
-        pieceSprite.AddComponent<SpriteRenderer>();
+        Make("Sprite", piece).AddComponent<SpriteRenderer>();
         Prefab(piece);
         GameObject tail = Make("PiggyTail");
         tail.AddComponent<TrailRenderer>().startWidth = 0.5f;
@@ -350,7 +347,7 @@ public static class Scenes
         }
     }
 
-    static StageMenu Ui(out GameObject dropdown)
+    static void Ui()
     {
         GameObject canvas = Make("UICanvas");
         canvas.AddComponent<UIManager>();
@@ -374,7 +371,7 @@ public static class Scenes
         Label<RawImage>("image01", tutorial);
         Inactive(Label<RawImage>("Picture", canvas).gameObject);
 
-        dropdown = Make("DropdownPanel");
+        GameObject dropdown = Make("DropdownPanel");
         dropdown.transform.localPosition = new Vector3(0, 800, 0);
         menu.dropdown = dropdown.AddComponent<DropdownPanel>();
         GameObject rate = Make("SuccessRate", dropdown);
@@ -415,7 +412,6 @@ public static class Scenes
         var frames = new Sprite[MementoConstants.MAX_PIGGY_COUNT];
         for (int i = 0; i < frames.Length; i++) frames[i] = new Sprite { name = "lives" + (i + 1) };
         lives.AddComponent<PlayerCounter>().frameSprite = frames;
-        return menu;
     }
 
     // One bar of each kind, each reachable by a straight shot from the piggy's start.
