@@ -81,7 +81,8 @@ public static class Scenes
         return g;
     }
 
-    // SoundManager, PlayerManager, TextManager and GameManager, when no earlier scene kept them.
+    // SoundManager, PlayerManager and TextManager, when no earlier scene kept them; every scene holds its
+    // own GameManager, whose copy undoes a pause left by the previous scene before it destroys itself.
     static void Managers()
     {
         if (GameObject.Find("SoundManager") == null)
@@ -98,7 +99,7 @@ public static class Scenes
         }
         if (GameObject.Find("PlayerManager") == null) Make("PlayerManager").AddComponent<PlayerManager>();
         if (GameObject.Find("TextManager") == null) Make("TextManager").AddComponent<TextManager>();
-        if (GameObject.Find("GameManager") == null) Make("GameManager").AddComponent<GameManager>();
+        Make("GameManager").AddComponent<GameManager>();
     }
 
     static GameObject Common()

@@ -64,6 +64,7 @@ public class GameTests : Play
         Assert.Equal("End", Menu("Left"));
         Do("slide 0", "frames 2");
         Assert.Equal("LevelSelect", Host.Scene);
+        ChooseLevelOne();
     }
 
     [Fact]

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -51,6 +52,28 @@ public abstract class Play : IDisposable
     }
 
     protected static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
+
+    // A circle of the stage dial, by its label.
+    protected static GameObject Circle(string label)
+    {
+        return Runtime.ActiveObjects().First(g => g.name == "StageSelectCircle(Clone)" && g.transform.Find("StageText").GetComponent<TextMesh>().text == label);
+    }
+
+    // On LevelSelect: once any zoom is over, a tap on level 1 loads the stage dial.
+    protected static void ChooseLevelOne()
+    {
+        Do("wait 1", Cmd("click", Scenes.LevelPoints[1]), "wait 1", "frames 2");
+        Assert.Equal("StageSelect", Host.Scene);
+    }
+
+    // On the stage dial: once it has zoomed in, the tutorial circle turned onto the target loads its stage.
+    protected static void ChooseTutorialStage()
+    {
+        Do("wait 1");
+        Vector3 target = At("TargetZone");
+        Do(Cmd("down", Circle("T").transform.position), Cmd("drag", target), Cmd("up", target));
+        Assert.Equal("Stage1_0", Host.Scene);
+    }
 
     // A straight pull of the given length away from the target, then a release.
     protected static void Shoot(Vector3 from, Vector3 target, float pull)

@@ -1,7 +1,5 @@
 using System;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -16,11 +14,6 @@ public class SelectTests : Play
     {
         Color c = MementoConstants.GetMementoColor(b);
         return Math.Abs(a.r - c.r) < 1e-4 && Math.Abs(a.g - c.g) < 1e-4 && Math.Abs(a.b - c.b) < 1e-4;
-    }
-
-    static GameObject Circle(string label)
-    {
-        return Runtime.ActiveObjects().First(g => g.name == "StageSelectCircle(Clone)" && g.transform.Find("StageText").GetComponent<TextMesh>().text == label);
     }
 
     static Vector3 OnDial(float degrees) { return Quaternion.Euler(0, degrees, 0) * Vector3.forward * 7.8f; }

@@ -120,6 +120,7 @@ public class StageTests : Play
         Shoot(Scenes.PiggyStart, Scenes.AbsorberPoint, 2);
         Do("wait 2", "slide 2", "frames 2");
         Assert.Equal("StageSelect", Host.Scene);
+        ChooseTutorialStage();
     }
 
     [Fact]
@@ -145,6 +146,7 @@ public class StageTests : Play
         Shoot(Scenes.PiggyStart, Scenes.AbsorberPoint, 2);
         Do("wait 2", "slide 0", "frames 2");
         Assert.Equal("LevelSelect", Host.Scene);
+        ChooseLevelOne();
     }
 
     [Fact]
@@ -165,5 +167,6 @@ public class StageTests : Play
 
         Do(Cmd("click", Scenes.ExitPoint), "wait 1", "slide 2", "frames 2");
         Assert.Equal("StageSelect", Host.Scene);
+        ChooseTutorialStage();
     }
 }
