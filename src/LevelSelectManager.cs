@@ -198,6 +198,12 @@ public class LevelSelectManager : MonoBehaviour
 
 	public void OnChildCircleMouseDown (LevelSelectCircle _circle)
 	{
+		// Taps during a running zoom are ignored, so they change neither the level nor the colour.
+		if (isEffecting)
+		{
+			return;
+		}
+
 		mText.text = string.Empty;
 
 		pManager.SetThemeColor(_circle.mColor);

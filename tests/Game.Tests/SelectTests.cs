@@ -48,19 +48,24 @@ public class SelectTests : Play
     [Fact]
     public void TappingAnOpenLevelZoomsAndLoadsItsSceneAndLockedLevelsIgnoreTaps()
     {
+        Start("Title");
+        Player.LevelOpen(2);
+        Player.SaveData();
         Start("LevelSelect");
-        Do(Cmd("click", Scenes.LevelPoints[2]), "wait 1");
+        Do(Cmd("click", Scenes.LevelPoints[3]), "wait 1");
         Assert.Equal("LevelSelect", Host.Scene);
         Assert.Equal(1f, GameObject.Find("LevelSelectManager").transform.localScale.x);
 
-        Do(Cmd("click", Scenes.LevelPoints[1]), "frames 10");
+        // A second tap in the same zoom, on where circle 1 has moved to, changes nothing.
+        Do(Cmd("click", Scenes.LevelPoints[2]), "frames 4");
+        Do(Cmd("click", At("LevelCircle1")), "frames 4");
         Assert.True(GameObject.Find("LevelSelectManager").transform.localScale.x > 1.2f);
         Assert.Contains("soundButton01", Sounds());
-        Assert.Equal(MementoConstants.MEMENTO_COLORS.RED, Player.GetThemeColor());
+        Assert.Equal(MementoConstants.MEMENTO_COLORS.ORANGE, Player.GetThemeColor());
         Assert.Equal(0, PlayerPrefs.GetInt("FIRSTLEVELSELECT_FLAG"));
         Do("wait 1");
         Assert.Equal("StageSelect", Host.Scene);
-        Assert.Equal(1, Player.GetCurrentLevel());
+        Assert.Equal(2, Player.GetCurrentLevel());
 
         Start("LevelSelect");
         Do(Cmd("click", Scenes.LevelPoints[0]), "wait 1");
