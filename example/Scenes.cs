@@ -323,7 +323,9 @@ public static class Scenes
             minpy.tag = "BonusMinpy";
             minpy.AddComponent<BonusMinpy>();
             minpy.AddComponent<Rigidbody>();
-            minpy.AddComponent<SphereCollider>();
+            // The script puts a pickup at height 1 to fall and settle; with no gravity here, its sphere
+            // stands one unit down, on the board, where a settled pickup would be.
+            minpy.AddComponent<SphereCollider>().center = new Vector3(0, -1, 0);
             Prefab(minpy);
             Make("BonusStageManager").AddComponent<BonusStageManager>().pfBonusMinpy = minpy;
         }

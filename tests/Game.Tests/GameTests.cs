@@ -44,6 +44,9 @@ public class GameTests : Play
         Assert.Equal("00", Text("TimeIndicator", "Text"));
         Assert.Equal("Bonus stage\nStop the piggy inside the rings", Text("UICanvas", "StageText2"));
         Do("click 0 15", "wait 0.5");
+        // The scatter is random: the pickups are set in a column on the left, off every shot but one.
+        GameObject[] pickups = GameObject.FindGameObjectsWithTag("BonusMinpy");
+        for (int i = 0; i < pickups.Length; i++) pickups[i].transform.position = new Vector3(-8, 1, -12 + 3 * i);
 
         Shoot(Scenes.PiggyStart, Scenes.ExitPoint, 1.2f);
         Do("wait 8");
@@ -54,7 +57,11 @@ public class GameTests : Play
         Assert.Equal(Scenes.PiggyStart, At("Piggy"));
         Assert.Equal(5, GameObject.FindGameObjectsWithTag("Exit").Length);
 
-        Shoot(Scenes.PiggyStart, Scenes.ExitPoint, 0.6f);
+        Sounds();
+        Shoot(Scenes.PiggyStart, pickups[0].transform.position, 2f);
+        Do("wait 0.5");
+        Assert.Contains("soundBoundBar", Sounds());
+        Assert.True(Vector3.Dot(GameObject.Find("Piggy").GetComponent<Rigidbody>().velocity, pickups[0].transform.position - Scenes.PiggyStart) < 0f);
         Do("wait 8");
         Assert.Equal(new[] { "Next", "Fail" }, new[] { Menu("Left"), Menu("Center") });
         Assert.Equal(3, Player.GetCookieCount());
