@@ -31,12 +31,8 @@ public static class Scenes
         Runtime.Register("Title", n => Title());
         Runtime.Register("LevelSelect", n => LevelSelect());
         Runtime.Register("StageSelect", n => StageSelect());
-        Runtime.Register("BonusLevel", n => Stage(0, 0, true));
-        Runtime.RegisterPrefix("Stage", n =>
-        {
-            string[] parts = n.Substring("Stage".Length).Split('_');
-            Stage(int.Parse(parts[0]), int.Parse(parts[1]), false);
-        });
+        Runtime.Register("BonusLevel", n => Stage(0, true));
+        Runtime.RegisterPrefix("Stage", n => Stage(int.Parse(n.Split('_')[1]), false));
     }
 
     static GameObject Make(string name, GameObject parent = null, float x = 0, float z = 0)
@@ -258,7 +254,7 @@ public static class Scenes
         Buttons["ChargePiggy"] = () => GameObject.Find("StageSelectManager").GetComponent<StageSelectManager>().ChargePiggy();
     }
 
-    static void Stage(int level, int stage, bool bonus)
+    static void Stage(int stage, bool bonus)
     {
         Common();
         Floor();
