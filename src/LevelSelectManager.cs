@@ -147,13 +147,13 @@ public class LevelSelectManager : MonoBehaviour
 				transform.position = effectDestinationPos;
 				transform.localScale = new Vector3(effectDestinationScale, 1f, effectDestinationScale);
 
-				// Stored so a later visit to this scene starts zoomed and zooms back out.
-				gManager.SetLevelSelectManagerPosition(transform.position);
-				gManager.SetLevelSelectManagerScale(transform.localScale);
-
 				isEffecting = false;
 				if (!isMenuBack)
 				{
+					// Stored so a later visit to this scene starts zoomed and zooms back out; the
+					// resting layout reached by a zoom-out is not stored.
+					gManager.SetLevelSelectManagerPosition(transform.position);
+					gManager.SetLevelSelectManagerScale(transform.localScale);
 					GotoStageSelect();
 				}
 

@@ -169,6 +169,12 @@ public class SelectTests : Play
         Do("wait 1");
         Assert.Equal(1f, GameObject.Find("LevelSelectManager").transform.localScale.x);
         Assert.Equal(Vector3.zero, At("LevelSelectManager"));
+
+        // Left by the camera zoom and come back: the board zooms out again and takes taps.
+        Camera.main.GetComponent<CameraEffect4LevelSelect>().StartEffect(Vector3.zero);
+        Do("wait 1", "wait 1", "click 0 0");
+        for (int i = 0; i < 60 && Host.Scene != "LevelSelect"; i++) Do("frames 1");
+        ChooseLevelOne();
     }
 
     [Fact]
