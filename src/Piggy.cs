@@ -236,6 +236,7 @@ public class Piggy : MonoBehaviour {
 			sceneManager.ProcessClearConditions();
 		}else if(coll.tag == "Absorber"){
 			triggerStop = true;
+			currentStayCollider = coll;
 			AbsorberIn(coll);
 		}
 

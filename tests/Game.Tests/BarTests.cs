@@ -65,6 +65,21 @@ public class BarTests : Play
     }
 
     [Fact]
+    public void EnlargedPiggyPassesTheAbsorberWithOneSoundAndShrinks()
+    {
+        Begin(1, 5);
+        // An absorber standing still on the way from the magnify bar to the exit.
+        GameObject absorber = GameObject.Find("Absorber");
+        absorber.GetComponent<Absorber>().enabled = false;
+        absorber.transform.position = new Vector3(3, 0, -2);
+        Shoot(Scenes.PiggyStart, Scenes.MagnifyPoint, 3);
+        Do("wait 1.2");
+        Assert.Single(Sounds().FindAll(s => s == "soundPiggyAbsorb"));
+        Assert.Equal(1f, Piggy.transform.localScale.x, 3);
+        Assert.Equal("Clear!", Menu("Center"));
+    }
+
+    [Fact]
     public void HoldBarHoldsThePiggyWhileItsNeedleTurns()
     {
         Begin(1, 5);
