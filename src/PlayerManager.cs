@@ -78,9 +78,9 @@ public class PlayerManager : MonoBehaviour
 
         // Find the Sound Manager
         GameObject target = GameObject.Find("SoundManager");
-        // GameObject.Find returns null when no object has that name, so target itself must exist
-        // before transform is read here.
-        if (target.transform != null)
+        // GameObject.Find returns null when no object has that name; the sound flags are then
+        // neither loaded nor saved.
+        if (target != null)
         {
             soundManager = target.GetComponent<SoundManager>();
         }
@@ -175,7 +175,7 @@ public class PlayerManager : MonoBehaviour
         PlayerPrefs.SetInt(MementoConstants.SAVE_SUCCESS_COUNT_KEY, totalSuccess);
 
         // 마지막으로 지금까지 유지한 피기를 다 채운 시간
-        PlayerPrefs.SetString(MementoConstants.SAVE_LAST_FULL_TIME, lastFullPiggyTime.ToString());
+        PlayerPrefs.SetString(MementoConstants.SAVE_LAST_FULL_TIME, lastFullPiggyTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         // Sound Manager - Music On/Off
         if (soundManager != null)
@@ -308,7 +308,7 @@ public class PlayerManager : MonoBehaviour
         totalSuccess = PlayerPrefs.GetInt(MementoConstants.SAVE_SUCCESS_COUNT_KEY);
 
         // 마지막으로 지금까지 유지한 피기를 다 채운 시간
-        lastFullPiggyTime = System.DateTime.Parse(PlayerPrefs.GetString(MementoConstants.SAVE_LAST_FULL_TIME));
+        lastFullPiggyTime = System.DateTime.Parse(PlayerPrefs.GetString(MementoConstants.SAVE_LAST_FULL_TIME), System.Globalization.CultureInfo.InvariantCulture);
 
         // Sound Manager - Music On/Off
         if (soundManager != null)

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -105,9 +107,14 @@ public class GameTests : Play
         Player.IncTryCounter();
         Player.IncSuccessCounter();
         Player.SetFirstLevelSelectFlag(false);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
         Do("press SFXToggle");
 
-        Start("Title");
+        // Saved in one region setting, loaded in another.
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+        try { Start("Title"); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.True(Player.GetLevelStatus(3));
         Assert.False(Player.GetLevelStatus(2));
         Assert.True(Player.GetStageStatus(1, 5));
@@ -123,6 +130,12 @@ public class GameTests : Play
         Assert.True(SoundManager.mSoundManager.IsMusicOn());
         Do("frames 2");
         Assert.Equal(3, Player.GetPiggyRemains());
+
+        // A PlayerManager where no SoundManager stands still loads the save.
+        Runtime.Reset();
+        PlayerManager.mPlayerManager = null;
+        new GameObject("PlayerManager").AddComponent<PlayerManager>();
+        Assert.Equal(7, Player.GetCookieCount());
     }
 
     [Fact]

@@ -30,7 +30,7 @@ public abstract class Play : IDisposable
     protected static void SaveWithLastFull(int secondsAgo)
     {
         Player.SaveData();
-        PlayerPrefs.SetString("LAST_FULLTIME", DateTime.Now.AddSeconds(-secondsAgo).ToString());
+        PlayerPrefs.SetString("LAST_FULLTIME", DateTime.Now.AddSeconds(-secondsAgo).ToString(System.Globalization.CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 
