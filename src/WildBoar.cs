@@ -119,6 +119,7 @@ public class WildBoar : MonoBehaviour {
     }
 
     public void Stop() {
+        StopCoroutine("SetNewDestination");
         deltaX = 0;
         deltaZ = 0;
         isDestinationSetting = false;

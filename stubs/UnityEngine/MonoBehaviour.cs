@@ -30,7 +30,18 @@ namespace UnityEngine
                 return null;
             }
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            return StartCoroutine(routine);
+            Coroutine c = StartCoroutine(routine);
+            c.name = methodName;
+            return c;
+        }
+
+        // Stops the coroutines this script started by that name.
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in Engine.coroutines)
+            {
+                if (c.owner == this && c.name == methodName) c.done = true;
+            }
         }
 
         public void Invoke(string methodName, float time)
@@ -70,6 +81,7 @@ namespace UnityEngine
         internal float readyTime;
         internal bool waitFixed;
         internal Coroutine waitFor;
+        internal string name;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {

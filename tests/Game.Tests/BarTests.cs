@@ -139,5 +139,13 @@ public class BarTests : Play
         Do("wait 5");
         GameObject[] rings = GameObject.FindGameObjectsWithTag("Exit");
         Assert.InRange(rings[3].GetComponent<Renderer>().material.color.a, 0.2f, 0.6f);
+
+        // Stopped while it thinks over a new destination, the boar stays put.
+        WildBoar wildBoar = Get<WildBoar>("WildBoar");
+        wildBoar.Go();
+        wildBoar.Stop();
+        boar = At("WildBoar");
+        Do("wait 2");
+        Assert.Equal(boar, At("WildBoar"));
     }
 }
