@@ -294,6 +294,7 @@ public class PiggyLight : MonoBehaviour {
 		} else {
 			//引っ張りを中止し、初期状態へ復帰
 			isPulling = false;
+			sColl.enabled = true;
 			//Piggybox位置指定
 			transform.position = posOriginal;
 			piggyBody.transform.localScale = scaleOriginal;

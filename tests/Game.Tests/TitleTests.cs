@@ -83,5 +83,10 @@ public class TitleTests : Play
         Vector3 rest = At("PiggyLight");
         Do(Cmd("down", rest), Cmd("drag", rest + new Vector3(0, 0, -0.4f)), Cmd("up", rest + new Vector3(0, 0, -0.4f)), "wait 1");
         Assert.Equal(rest, At("PiggyLight"));
+
+        // A drag off the floor cancels the pull and gives the sphere collider back.
+        Do(Cmd("down", rest), "drag 25 0", "up 25 0");
+        Assert.Equal(rest, At("PiggyLight"));
+        Assert.True(GameObject.Find("PiggyLight").GetComponent<SphereCollider>().enabled);
     }
 }
