@@ -127,7 +127,7 @@ public class BarRotate : MonoBehaviour {
 			if(objScreenPoint.x < posCurrent.x) {
 				deltaY = -deltaY;
 			}
-			tmpRotation.y += (deltaX+deltaY) * rotationScaler;
+			tmpRotation.y += deltaY * rotationScaler;
 		}
 		
 		// 임의로 10도 이상 차이 발생시 음성 재생

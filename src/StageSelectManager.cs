@@ -266,7 +266,7 @@ public class StageSelectManager : MonoBehaviour {
 					//角度差、大きくて90度前後。基本は数度動く。
 					deltaAngle = mouseAngle - currentAngle;
 					// Steps over 90 degrees are discarded.
-					if (deltaAngle > 90) {
+					if (Mathf.Abs (deltaAngle) > 90) {
 						deltaAngle = 0;
 					}
 					float currentRot = this.transform.rotation.eulerAngles.y;
