@@ -28,8 +28,8 @@ public class DDCookieIndicator : MonoBehaviour {
     public void SetDeltaText(string _text)
     {
         deltaText.text = _text;
-        // Each call schedules its own clear; an earlier pending Invoke can wipe a newer text
-        // early.
+        // A newer text cancels the pending clear of the older one and schedules its own.
+        CancelInvoke("ResetDeltaText");
         Invoke("ResetDeltaText", MementoConstants.DELTATEXT_DELAY);
     }
 

@@ -64,8 +64,8 @@ public class RemainIndicator : MonoBehaviour {
 	 */
 	public void SetDeltaText(string _text) {
 		deltaText.text = _text;
-		// Each call schedules its own clear; a second call within the delay can be wiped early by
-		// the first call's pending reset.
+		// A newer text cancels the pending clear of the older one and schedules its own.
+		CancelInvoke ("ResetDeltaText");
 		Invoke ("ResetDeltaText", MementoConstants.DELTATEXT_DELAY);
 	}
 

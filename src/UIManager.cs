@@ -266,6 +266,8 @@ public class UIManager : MonoBehaviour {
     /// for the fade.
     /// </summary>
     private void SetCurtainWithAlpha(float alpha) {
+        // A pending ResetCurtain from an earlier menu would hide the curtain this one shows.
+        CancelInvoke("ResetCurtain");
         this.imgCurtain.gameObject.SetActive(true);
         this.imgCurtain.CrossFadeAlpha(alpha, 0f, true);
     }

@@ -49,6 +49,11 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Engine.time + time });
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        }
+
         internal override void CopyFrom(Component src, Func<object, object> remap)
         {
             base.CopyFrom(src, remap);
