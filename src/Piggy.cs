@@ -576,6 +576,7 @@ public class Piggy : MonoBehaviour {
 			guideImage.SetActive(false);
 			resetPiggyParts();
 			boxColl.enabled = true;
+			sColl.enabled = true;
 		}
 	}
 

@@ -52,6 +52,11 @@ public class StageTests : Play
         Assert.Equal(start, Piggy.transform.position);
         Assert.Null(Piggy.transform.Find("PiggyTail(Clone)"));
 
+        // A drag off the floor cancels the pull and gives the sphere collider back.
+        Do(Cmd("down", start), "drag 25 -12", "up 25 -12");
+        Assert.Equal(start, Piggy.transform.position);
+        Assert.True(Piggy.GetComponent<SphereCollider>().enabled);
+
         Do(Cmd("down", start), Cmd("drag", start + new Vector3(2, 0, 0)));
         Assert.True(Piggy.transform.Find("PiggyBody2").gameObject.activeSelf);
         Assert.True(Piggy.transform.Find("GuideImage").gameObject.activeSelf);
