@@ -185,8 +185,8 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
             foreach (Invocation inv in invokes.ToArray())
             {
-                if (time < inv.due) continue;
-                invokes.Remove(inv);
+                // An invocation cancelled earlier in this pass is no longer in the list.
+                if (time < inv.due || !invokes.Remove(inv)) continue;
                 if (inv.owner != null) Call(inv.owner, inv.method);
             }
         }
