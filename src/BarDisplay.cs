@@ -34,6 +34,6 @@ public class BarDisplay : MonoBehaviour
 
         // Entries in displayBar start at level 1. Level 0, the bonus level, would give index -1
         // and throw.
-        mDisplay = Instantiate(displayBar[level - 1], Vector3.zero, Quaternion.identity) as GameObject;
+        mDisplay = Instantiate(displayBar[level - 1], Vector3.zero, Quaternion.identity);
     }
 }

@@ -60,7 +60,7 @@ public class BonusStageManager : MonoBehaviour {
                 position.y = 1.0f;
                 position.z = minpyOrigin.y + Random.Range(-minpySize.y, minpySize.y);
         
-                bonusMinpies[i] = Instantiate(pfBonusMinpy, position, Quaternion.identity) as GameObject;
+                bonusMinpies[i] = Instantiate(pfBonusMinpy, position, Quaternion.identity);
             }
         }
 

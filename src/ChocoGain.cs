@@ -16,7 +16,7 @@ public class ChocoGain : MonoBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            chocoGainParts[i] = Instantiate(pfChocoGainParts, Vector3.zero, Quaternion.identity) as GameObject;
+            chocoGainParts[i] = Instantiate(pfChocoGainParts, Vector3.zero, Quaternion.identity);
             chocoGainParts[i].transform.parent = transform;
             // The parts are spread evenly around the centre: x is -0.23, 0 and 0.23.
             chocoGainParts[i].transform.localPosition = new Vector3(-0.23f + 0.23f * i, 1.0f, 0.0f);

@@ -176,7 +176,7 @@ public class Exit : MonoBehaviour {
 		exitCircle = new GameObject[countStep];
 		Vector3 tmpScale;
 		for(int i=0; i<countStep; i++) {
-			exitCircle[i] = Instantiate(pfExitCircle, transform.position, Quaternion.identity) as GameObject;
+			exitCircle[i] = Instantiate(pfExitCircle, transform.position, Quaternion.identity);
 			exitCircle[i].transform.parent = transform;
 			Renderer tmpRender = exitCircle[i].GetComponent<Renderer>();
 				

@@ -154,7 +154,7 @@ public class PiggyLight : MonoBehaviour {
 	
 	//ピギーのしっぽを特定の座標に出す
 	private void SetTail(){
-		piggyTail = Instantiate (pTail) as GameObject;
+		piggyTail = Instantiate (pTail);
 		piggyTail.transform.parent = this.transform;
 		piggyTail.transform.localPosition = Vector3.zero;
 		piggyTail.SendMessage ("SetColor", colorBody);

@@ -63,7 +63,7 @@ public class PiggyTail2 : MonoBehaviour {
 		// currentTailDistance covered. A zero distance would never end this loop.
 		while(Vector3.Distance(currentPoint, lastPoint) > currentTailDistance ) {
 			CalculateLastPoint();
-			GameObject piece = Instantiate(pfTailPiece, lastPoint, currentRotation) as GameObject;
+			GameObject piece = Instantiate(pfTailPiece, lastPoint, currentRotation);
 
 			// The first sprite scales only in x; the others scale uniformly.
 			if(currentTail == sprTail1){

@@ -522,7 +522,7 @@ public class PlayerManager : MonoBehaviour
 
         // 이전에 비해 얻은 초코가 많은 경우
         mLevelInfo[mCurrentLevel].mStage[mCurrentStageNo].SetChocoGain(new_gain);
-        return ((int)(new_gain - prev_gain));
+        return new_gain - prev_gain;
     }
 
     // ********** 시도 회수, 성공 회수에 대한 메소드 ********** //

@@ -759,13 +759,13 @@ public class SceneManager : MonoBehaviour {
 	 * ミンピィのバックアップを取っておく
 	 */
 	void PiggyBackup() {
-		backupPiggy = Instantiate(mPiggy) as GameObject;
+		backupPiggy = Instantiate(mPiggy);
 		backupPiggy.name = mPiggy.name;
 		backupPiggy.SetActive(false);
 	}
 
 	void ExitBackup() {
-		backupExit = Instantiate(mExit) as GameObject;
+		backupExit = Instantiate(mExit);
 		backupExit.name = mExit.name;
 		backupExit.SetActive(false);
 	}
@@ -1050,7 +1050,7 @@ public class SceneManager : MonoBehaviour {
 	public float GetRemainTime() {
 		// Exit
 		Exit rExit = mExit.GetComponent<Exit>();
-		float total = (float)rExit.GetTotalTime();
+		float total = rExit.GetTotalTime();
 
 		// Can go negative once play time passes the exit's total; the time indicator clamps to
 		// zero.

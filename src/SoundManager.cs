@@ -73,7 +73,7 @@ public class SoundManager : MonoBehaviour
         }
         else
         {
-            mSoundPlayer[0].clip = titleBGM as AudioClip;
+            mSoundPlayer[0].clip = titleBGM;
             mSoundPlayer[0].loop = true;
 
             // Music의 활성화 상태에 따라 재생

@@ -153,7 +153,7 @@ public class StageMenu : MonoBehaviour, IPointerUpHandler {
 		int _floor = Mathf.RoundToInt(_value);
 
 		// _floor is 0 or 1 or 2
-		mSlider.value = (float)_floor;
+		mSlider.value = _floor;
 
 		// ミスメニュー
 		if(mStatus == MementoConstants.STAGE_MENU_STATUS.STAGE_MISS) {

@@ -336,7 +336,7 @@ public class StageSelectManager : MonoBehaviour {
 
 		for (int index = 0; index < stageSelectCircle.Length; index++ ) {
 			//そびえ立つビッグステージ
-			stageSelectCircle[index] = Instantiate (pfStageSelectCircle, pos, Quaternion.identity) as GameObject;
+			stageSelectCircle[index] = Instantiate (pfStageSelectCircle, pos, Quaternion.identity);
 			//親付ける
 			stageSelectCircle[index].transform.parent = this.transform;
 			//初回はテキストセットしてやる。

@@ -37,7 +37,7 @@ public class TimeIndicator : MonoBehaviour {
 	 * 毎フレーム更新
 	 */
 	void Update () {
-		float f = (float)sManager.GetRemainTime();
+		float f = sManager.GetRemainTime();
 		if(f < 0f) {
 			f = 0f;
 		}
