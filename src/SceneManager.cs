@@ -1135,7 +1135,7 @@ public class SceneManager : MonoBehaviour {
 		int _stage = playerManager.GetCurrentStageNo();
 
 		// 初期チュートリアルステージ
-		if(_level > 0 && _level < 8 && _stage == 0) {
+		if(_level > 0 && _level < MementoConstants.LEVEL_COUNT && _stage == 0) {
 			mUIManager.SetTutorial(_level, _stage);
 			return true;
 		}

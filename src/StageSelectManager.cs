@@ -133,7 +133,7 @@ public class StageSelectManager : MonoBehaviour {
 				if(scaleValue < 0.1f){
 					scaleValue = 0.1f;
 					isEffecting = false;
-					Application.LoadLevel("LevelSelect");
+					Application.LoadLevel(MementoConstants.SCENENAME_LEVELSELECT);
 				}
 				this.transform.localScale = new Vector3(scaleValue, 1.0f, scaleValue);	
 			}

@@ -179,7 +179,7 @@ public class UIManager : MonoBehaviour {
     /// </summary>
     public void SetAllClearMenu() {
         this.SetCurtainWithAlpha(0f);
-        this.imgCurtain.CrossFadeAlpha(0.9f, MementoConstants.SUCCESS_MENU_DELAY, true);
+        this.imgCurtain.CrossFadeAlpha(MementoConstants.UI_CURTAIN_ALPHA, MementoConstants.SUCCESS_MENU_DELAY, true);
         if(imgPicture != null) {
             this.imgPicture.gameObject.SetActive(true);
             this.imgPicture.CrossFadeAlpha(0f, 0, true);
@@ -209,7 +209,7 @@ public class UIManager : MonoBehaviour {
     /// </summary>
     public void SetGameoverMenu() {
         this.SetCurtainWithAlpha(0f);
-        this.imgCurtain.CrossFadeAlpha(0.9f, MementoConstants.GAMEOVER_MENU_DELAY, true);
+        this.imgCurtain.CrossFadeAlpha(MementoConstants.UI_CURTAIN_ALPHA, MementoConstants.GAMEOVER_MENU_DELAY, true);
 
         this.stageMenu.gameObject.SetActive(true);
         this.stageMenu.SetMenuStatus(MementoConstants.STAGE_MENU_STATUS.GAMEOVER_MENU);
@@ -236,7 +236,7 @@ public class UIManager : MonoBehaviour {
         successCookies.SendMessage("DisplayCookies", BonusStageManager.gainCookie);
 
         this.SetCurtainWithAlpha(0f);
-        this.imgCurtain.CrossFadeAlpha(0.9f, MementoConstants.SUCCESS_MENU_DELAY, true);
+        this.imgCurtain.CrossFadeAlpha(MementoConstants.UI_CURTAIN_ALPHA, MementoConstants.SUCCESS_MENU_DELAY, true);
 
         this.stageMenu.gameObject.SetActive(true);
         this.stageMenu.HideCookieImage();
