@@ -53,8 +53,8 @@ public class LevelSelectManager : MonoBehaviour
 		levelSelectCircle = new GameObject[MementoConstants.LEVEL_COUNT];
 		for (int idx = 0; idx < MementoConstants.LEVEL_COUNT; idx++)
 		{
-			string nameConstructor = "LevelCircle" + idx.ToString();
-			levelSelectCircle[idx] = this.transform.Find(nameConstructor).gameObject;
+			string circleName = "LevelCircle" + idx.ToString();
+			levelSelectCircle[idx] = this.transform.Find(circleName).gameObject;
 		}
 	}
 

@@ -157,18 +157,18 @@ public class Piggy : MonoBehaviour {
 		// それ以外の場合で、当該bodyのgameObjectがいったんアクティブでなければ
 		// "Color"メッセージが動作しない場合があるため、存在は前提に
 		// 1回トランスフォームさせてからInactiveに戻す処理を行う。
-		bool u=piggyBody.activeSelf;
-		bool v=piggyBody2.activeSelf;
-		bool w=sphereBody.activeSelf;
+		bool bodyActive=piggyBody.activeSelf;
+		bool body2Active=piggyBody2.activeSelf;
+		bool sphereActive=sphereBody.activeSelf;
 		piggyBody.SetActive(true);
 		piggyBody2.SetActive(true);
 		sphereBody.SetActive(true);
 		piggyBody.SendMessage("SetColor", _color);
 		piggyBody2.SendMessage("SetColor", _color);
 		sphereBody.SendMessage("SetColor", _color);
-		piggyBody.SetActive(u);
-		piggyBody2.SetActive(v);
-		sphereBody.SetActive(w);
+		piggyBody.SetActive(bodyActive);
+		piggyBody2.SetActive(body2Active);
+		sphereBody.SetActive(sphereActive);
 
 		// The tail exists only between launch and the next pull or warp, so it may be null here.
 		if(piggyTail!=null){
@@ -424,9 +424,9 @@ public class Piggy : MonoBehaviour {
 	}
 
 	// former of WarpIn
-	private IEnumerator WarpIn(GameObject tempObject1){
+	private IEnumerator WarpIn(GameObject zoneObject){
 		effectStop = false;
-		WarpZone wzone = tempObject1.GetComponent<WarpZone>();
+		WarpZone wzone = zoneObject.GetComponent<WarpZone>();
 		// The entry zone's collider is switched off during the shrink so re-entry cannot start a
 		// second warp.
 		WarpZone target = wzone.target.GetComponent<WarpZone>();
@@ -448,7 +448,7 @@ public class Piggy : MonoBehaviour {
 			if(effectStop){
 				break;
 			}
-			transform.position = Vector3.Lerp(posOriginal, tempObject1.transform.position, delta_seed * i);
+			transform.position = Vector3.Lerp(posOriginal, zoneObject.transform.position, delta_seed * i);
 			transform.localScale = new Vector3(Mathf.Max(0, transform.localScale.x - delta_seed),
 			                                   1,
 			                                   Mathf.Max(0, transform.localScale.z - delta_seed));

@@ -121,7 +121,7 @@ public class PiggyLight : MonoBehaviour {
 	}
 	
 	//自分自身と構成オブジェクトを変色する。子供を変色するときは反色で指定されるので、ボディカラーに直す。
-	public void SetColor(Color piggyColor){
+	public void SetColor(Color color){
 		// Both forms are switched on briefly so each receives the colour, then their previous
 		// states are restored. The hidden form already has the right colour when it is shown
 		// later.
@@ -130,15 +130,15 @@ public class PiggyLight : MonoBehaviour {
 		piggyBody.SetActive (true);
 		sphereBody.SetActive (true);
 		
-		piggyBody.SendMessage ("SetColor", piggyColor);
-		sphereBody.SendMessage ("SetColor", piggyColor);
+		piggyBody.SendMessage ("SetColor", color);
+		sphereBody.SendMessage ("SetColor", color);
 		piggyBody.SetActive (flagP);
 		sphereBody.SetActive (flagS);
 
 		if (piggyTail != null) {
-			piggyTail.SendMessage ("SetColor", piggyColor);
+			piggyTail.SendMessage ("SetColor", color);
 		}
-		colorBody = piggyColor;
+		colorBody = color;
 	}
 	
 	//パチンコ用ビヘイビア終了。こっちで座標まで固定するviable
