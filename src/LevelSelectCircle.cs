@@ -83,8 +83,8 @@ public class LevelSelectCircle : MonoBehaviour {
     /// OnChildCircleMouseDown.
     /// </summary>
     public void OnMouseDown() {
-        if (isOpen) {{
+        if (isOpen) {
             transform.parent.gameObject.SendMessage("OnChildCircleMouseDown", this);
-        }}
+        }
     }
 }

@@ -107,8 +107,7 @@ public class Piggy : MonoBehaviour {
 		// Above 0.3 squared speed (about 0.55 units per second) it counts as flying; at or below
 		// it settles into cube form and the result is reported.
 		if(magnitudeSquared > 0.3f){
-			Quaternion rotation = new Quaternion();
-			rotation = Quaternion.LookRotation(rigidBody.velocity);
+			Quaternion rotation = Quaternion.LookRotation(rigidBody.velocity);
 			rigidBody.MoveRotation(rotation);
 			// decelerate at low speed
 			if(magnitudeSquared < 5f){

@@ -90,8 +90,7 @@ public class PiggyLight : MonoBehaviour {
 		//パチンコとっくん用の状態フラグ分岐、stoprot的な。
 		if(rigidBody.velocity.sqrMagnitude > 0.3f){
 			//速度がちゃんとあるなら向きを修正
-			var target = new Quaternion();
-			target = Quaternion.LookRotation (rigidBody.velocity);
+			var target = Quaternion.LookRotation (rigidBody.velocity);
 			rigidBody.MoveRotation(target);
 			if(!IsSphereForm()){
 				TransformPiggy("SPHERE");

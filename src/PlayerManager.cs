@@ -313,8 +313,7 @@ public class PlayerManager : MonoBehaviour
         // Sound Manager - Music On/Off
         if (soundManager != null)
         {
-            int onoff = 0;
-            onoff = PlayerPrefs.GetInt(MementoConstants.SAVE_BGM_ONOFF);
+            int onoff = PlayerPrefs.GetInt(MementoConstants.SAVE_BGM_ONOFF);
             // On load both sound flags come from saved values. A stored 0, or a missing key, turns
             // the sound off.
             if (onoff == 1) soundManager.SetMusicFlag(true);
@@ -442,8 +441,7 @@ public class PlayerManager : MonoBehaviour
     public int GetPiggyRemains()
     {
         // Level 0 is the bonus level, so it draws on the separate bonus life pool.
-        int rem = (IsBonusLevel() ? piggyRemains4Bonus : piggyRemains);
-        return rem;
+        return IsBonusLevel() ? piggyRemains4Bonus : piggyRemains;
     }
     public int GetPiggyRemains4Select()
     {

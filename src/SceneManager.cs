@@ -287,8 +287,7 @@ public class SceneManager : MonoBehaviour {
 	 *	チュートリアルチェック
 	 */
 	IEnumerator TutorialRoutine() {
-		bool tut_flag;
-		tut_flag = TutorialManager();
+		bool tut_flag = TutorialManager();
 		yield return null;
 
 		// Each tutorial page is dismissed by a click; the extra frame after each click keeps one

@@ -274,8 +274,7 @@ public class StageSelectManager : MonoBehaviour {
 					goalRot = goalRot - (goalRot / 360.0f);
 					
 					//親メニューを制限値によって止める。
-					Quaternion rotation; 
-					rotation = new Quaternion();
+					Quaternion rotation = new Quaternion();
 					// The dial is clamped between dialMinAngle and dialMaxAngle.
 					if (goalRot > dialMaxAngle) {
 						rotation.eulerAngles = new Vector3 (0, dialMaxAngle, 0);
@@ -301,8 +300,7 @@ public class StageSelectManager : MonoBehaviour {
 		else if (isReturning) {
 			Vector3 currentAngle =
 				Vector3.Lerp (this.transform.rotation.eulerAngles, Vector3.zero, Time.deltaTime * MementoConstants.DIAL_RETURN_SPEED);
-			Quaternion rotation; 
-			rotation = new Quaternion();
+			Quaternion rotation = new Quaternion();
 			rotation.eulerAngles = currentAngle;
 			this.transform.rotation = rotation;
 

@@ -43,8 +43,7 @@ public class UIManager : MonoBehaviour {
         if (transform.Find("Picture") == null) { imgPicture = null; }
         else { imgPicture = transform.Find("Picture").GetComponent<RawImage>(); }
 
-        _curtain = GameObject.Find("TextManager");
-        textManager = _curtain.GetComponent<TextManager>();
+        textManager = GameObject.Find("TextManager").GetComponent<TextManager>();
         successCookies = GameObject.Find("SuccessCookies");
     }
 
@@ -311,16 +310,14 @@ public class UIManager : MonoBehaviour {
     /// nothing.
     /// </summary>
     public void SetTutorial(int level, int stage) {
-        Transform _trans;
-        _trans = transform.Find("TutorialImages");
+        Transform _trans = transform.Find("TutorialImages");
         if (_trans != null) {
             _trans.gameObject.SetActive(true);
         }
     }
 
     public void ResetTutorial() {
-        Transform _trans;
-        _trans = transform.Find("TutorialImages");
+        Transform _trans = transform.Find("TutorialImages");
         if (_trans != null) {
             _trans.gameObject.SetActive(false);
         }
